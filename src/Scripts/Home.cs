@@ -452,7 +452,7 @@ public class Home : MonoBehaviour {
 	void SetPercent(float newVal) {
 		percent = newVal;
 	}
-	int GetEyeId(ref int type) {
+	public static int GetEyeId(ref int type) {
 		switch(type) {
 			case 3: return 31;
 			case 4: return 32;
@@ -462,7 +462,7 @@ public class Home : MonoBehaviour {
 		}
 		return 30;
 	}
-	int GetIrisId(ref int type) {
+	public static int GetIrisId(ref int type) {
 		switch(type) {
 			case 1: return 38;
 			case 3: return 39;

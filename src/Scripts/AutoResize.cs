@@ -1,0 +1,4 @@
+public static class AutoResize
+{
+	public static float ratio = 1f;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class Image
+{
+	public static Texture2D pixel, popup, home, arrow, shake;
+}

@@ -102,7 +102,7 @@ static class Program
 		foreach (Drawn d in GUI.drawn) o.WriteLine("  " + d);
 		global::Main board = global::Main.entity;
 		if (board && board.tiles != null && Application.loadedLevelName == board.gameObject.name)
-			foreach (Tile t in board.tiles.Where(t => !t.HasNoTile()).OrderByDescending(t => t.y).ThenBy(t => t.x))
+			foreach (Tile t in board.tiles.Where(t => !t.HasNoTile() && t.getGameObject().activeInHierarchy).OrderByDescending(t => t.y).ThenBy(t => t.x))
 			{
 				Vector3 p = t.pos;
 				string quads = string.Join(" ", new[] { (0, 1), (1, 1), (0, 0), (1, 0) }.Select(q => Quad(t[q.Item1, q.Item2])));

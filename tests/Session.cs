@@ -41,3 +41,54 @@ static class Session
 		Run($"tap {d.center.x} {d.center.y}");
 	}
 }
+
+// The Main scene on one level, as Home's level list starts it.
+static class Board
+{
+	public static Game Open(int index, int game = 0, params (string key, int value)[] prefs)
+	{
+		Session.Start(prefs);
+		Level.game = game;
+		if (game == 1) Level.puzzleidx = index;
+		else Level.idx = index;
+		Load.Scene("Main");
+		Session.Run("wait 3.5", "tap 5 5", "wait 3");
+		return (Game)Main.entity;
+	}
+
+	public static Tile At(int x, int y) => Main.entity.GetTileFromRef(x, y);
+
+	// Where a cell is in the player's coordinates.
+	public static string Cell(int x, int y)
+	{
+		Vector3 p = Main.entity.CellPosition(x, y);
+		return $"{p.x} {Screen.height - p.y}";
+	}
+
+	// A face in the order top-left top-right bottom-left bottom-right: eye, - or c and a rotation.
+	public static Tile Face(int x, int y, string face)
+	{
+		Tile t = At(x, y);
+		string[] q = face.Split(' ');
+		int[,] at = { { 0, 1 }, { 1, 1 }, { 0, 0 }, { 1, 0 } };
+		for (int n = 0; n < 4; n++)
+		{
+			Quad quad = t[at[n, 0], at[n, 1]];
+			quad.id = q[n] == "eye" ? 0 : q[n] == "-" ? 2 : 1;
+			if (quad.id == 1) quad.z = int.Parse(q[n].Substring(1));
+		}
+		t.SetEyes();
+		t.SetCurves();
+		return t;
+	}
+
+	public static void Blank()
+	{
+		foreach (Tile t in Main.entity.tiles) if (!t.HasNoTile()) Face(t.x, t.y, "- - - -");
+	}
+
+	public static T Get<T>(object o, string field) =>
+		(T)o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+	public static void Set(object o, string field, object value) =>
+		o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+}

@@ -42,7 +42,6 @@ public class Main : MonoBehaviour
 		right_st = Style(TextAnchor.MiddleRight);
 		left_st = Style(TextAnchor.MiddleLeft);
 		if (Level.game != 3) NewLevel();
-		mixed = Level.game == 0;
 		selectorinst = ((GameObject)Instantiate(selector.gameObject)).GetComponent<tk2dSprite>();
 		selectorinst.gameObject.active = false;
 		SpawnIsles();
@@ -102,6 +101,7 @@ public class Main : MonoBehaviour
 	{
 		if (Level.game == 1) Level.puzzleidx++;
 		else Level.idx++;
+		mixed = Level.game == 0;
 		current = Level.Current();
 		size = current.size;
 	}

@@ -2743,6 +2743,7 @@ public class Game : Main
 	}
 	private void MarkVictory()
 	{
+		LoadGUIWin();
 		starsCamInst.gameObject.active = true;
 		StartCoroutine("MarkVictoryCoroutine");
 	}

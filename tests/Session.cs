@@ -87,8 +87,21 @@ static class Board
 		foreach (Tile t in Main.entity.tiles) if (!t.HasNoTile()) Face(t.x, t.y, "- - - -");
 	}
 
+	// Every tile that has no face gets one, so that the board has moves again.
+	public static void Refill()
+	{
+		foreach (Tile t in Main.entity.tiles) if (!t.HasNoTile() && t.eyes + t.curves == 0) t.AddFace(false);
+	}
+
 	public static T Get<T>(object o, string field) =>
 		(T)o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 	public static void Set(object o, string field, object value) =>
 		o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+}
+
+static class Sound
+{
+	// What the game's sound effects have played.
+	public static string[] Played() =>
+		Engine.Objects.Where(o => o.name == "Play").SelectMany(o => o.GetComponents<AudioSource>()).SelectMany(s => s.played).ToArray();
 }

@@ -255,7 +255,7 @@ public class Tile
 			m.types[type]++;
 			if (type == 9 && timer == 1) m.closeCalls++;
 		}
-		if (type == 9 && timer == 1) m.dangerTi--;
+		if (how != 1 && type == 9 && timer == 1) m.dangerTi--;
 		FlyOff();
 		if (how == -1 || how == 1)
 		{

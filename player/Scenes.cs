@@ -37,9 +37,14 @@ static class Scenes
 
 	static void Build(Type script, string scene)
 	{
-		Keep("Music", typeof(Music), 2);
-		Keep("Play", typeof(Play), 4);
-		Keep("Store", typeof(Store), 0);
+		if (scene == "Home")
+		{
+			Music music = (Music)Keep("Music", typeof(Music), 2);
+			music.home = (AudioClip)Resources.Load("BassaIsland");
+			music.main = (AudioClip)Resources.Load("Dubakupado");
+			Keep("Play", typeof(Play), 4);
+			Keep("Store", typeof(Store), 0);
+		}
 		new GameObject("Main Camera").AddComponent<Camera>();
 		GameObject go = new GameObject(scene) { active = false };
 		Component c = go.AddComponent(script);
@@ -48,13 +53,14 @@ static class Scenes
 		go.active = true;
 	}
 
-	// The objects the Home scene keeps alive; their own Awake drops a second copy.
-	static void Keep(string name, Type script, int sources)
+	// The objects the Home scene keeps alive, with the clips the scene gives Music; their own Awake drops a second copy.
+	static Component Keep(string name, Type script, int sources)
 	{
 		GameObject go = new GameObject(name) { active = false };
 		for (int i = 0; i < sources; i++) go.AddComponent<AudioSource>();
-		go.AddComponent(script);
+		Component c = go.AddComponent(script);
 		go.active = true;
+		return c;
 	}
 
 	// Every public field the scene's script reads: textures, prefabs and scene objects.

@@ -30,6 +30,18 @@ static class Session
 		Program.Start();
 	}
 
+	// The player started again on the same PlayerPrefs file.
+	public static void Restart()
+	{
+		PlayerPrefs.Save();
+		Engine.Reset();
+		Prime31.Billing.Reset();
+		PlayerPrefs.Reload();
+		Player.loaded = false;
+		Play.mute = false;
+		Program.Start();
+	}
+
 	public static string Run(params string[] commands) => string.Concat(commands.Select(Program.Run));
 
 	public static Drawn Find(string label) => GUI.drawn.FirstOrDefault(d => d.label == label);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate GUI (UnityEngine.GUI, GUIUtility, GUIStyle, Event): groups,
 // GUI.matrix and GUI.color as Unity applies them; a Button is true on the mouse-up inside it;
-// the Repaint pass records every element drawn, so the player can print the screen.
+// (the button the mouse went down on, as Unity's hot control); the Repaint pass records every
+// element drawn, so the player can print the screen.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -63,6 +64,9 @@ namespace UnityEngine
 		static Rect clip;
 		static readonly Stack<(Vector2, Rect)> groups = new Stack<(Vector2, Rect)>();
 		static List<Drawn> drawing = new List<Drawn>();
+		static MonoBehaviour current;
+		static int control;
+		static (MonoBehaviour, int)? hot;
 		public static IReadOnlyList<Drawn> drawn { get; private set; } = new List<Drawn>();
 
 		internal static void Frame(IEnumerable<MonoBehaviour> behaviours)
@@ -74,6 +78,7 @@ namespace UnityEngine
 			drawing = new List<Drawn>();
 			Pass(withGui, EventType.Repaint, mouse);
 			drawn = drawing;
+			if (!Input.GetMouseButton(0)) hot = null;
 			Event.current = new Event { type = EventType.Layout };
 		}
 		static void Pass(MonoBehaviour[] behaviours, EventType type, Vector2 mouse)
@@ -87,6 +92,8 @@ namespace UnityEngine
 				offset = Vector2.zero;
 				clip = new Rect(-1e6f, -1e6f, 2e6f, 2e6f);
 				groups.Clear();
+				current = b;
+				control = 0;
 				b.Message("OnGUI", null);
 			}
 		}
@@ -117,14 +124,18 @@ namespace UnityEngine
 		}
 		static bool Hit(Rect r)
 		{
-			if (Event.current.type != EventType.MouseUp || System.Math.Abs(matrix.det) < 1e-6f) return false;
+			EventType type = Event.current.type;
+			var id = (current, control++);
+			if (type != EventType.MouseUp && type != EventType.MouseDown || System.Math.Abs(matrix.det) < 1e-6f) return false;
 			Vector2 p = matrix.inverse.MultiplyPoint(Event.current.mousePosition);
 			if (!clip.Contains(p) || !new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height).Contains(p)) return false;
 			Event.current.Use();
-			return true;
+			if (type == EventType.MouseDown) hot = id;
+			return type == EventType.MouseUp && hot == id;
 		}
 		static string Label(string text, Texture image, GUIStyle style) =>
-			!string.IsNullOrEmpty(text) ? text : image ? image.name : style?.normal.background ? style.normal.background.name : "";
+			!string.IsNullOrEmpty(text) ? text : image ? Name(image) : style?.normal.background ? Name(style.normal.background) : "";
+		static string Name(Texture t) => t.name != "" ? t.name : $"{t.width}x{t.height}";
 
 		public static bool Button(Rect position, string text, GUIStyle style) => Button(position, new GUIContent(text), style);
 		public static bool Button(Rect position, Texture image, GUIStyle style) => Button(position, new GUIContent("", image), style);
@@ -138,7 +149,7 @@ namespace UnityEngine
 		public static void Box(Rect position, GUIContent content, GUIStyle style) => Draw("Box", Label(content.text, content.image, style), position);
 		public static void Label(Rect position, string text, GUIStyle style) => Label(position, new GUIContent(text), style);
 		public static void Label(Rect position, GUIContent content, GUIStyle style) => Draw("Label", Label(content.text, content.image, style), position);
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill) => Draw("Texture", image ? image.name : "", position);
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill) => Draw("Texture", image ? Name(image) : "", position);
 		// A part of a texture: the part is named too, so that two parts of one atlas differ.
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) =>
 			Draw("Texture", image ? $"{image.name}[{texCoords.x:0.##},{texCoords.y:0.##}]" : "", position);

@@ -44,11 +44,11 @@ static class Session
 
 	public static string Run(params string[] commands) => string.Concat(commands.Select(Program.Run));
 
-	public static Drawn Find(string label) => GUI.drawn.FirstOrDefault(d => d.label == label);
+	public static Drawn Find(string label, string kind = null) => GUI.drawn.FirstOrDefault(d => d.label == label && (kind == null || d.kind == kind));
 
-	public static void Tap(string label)
+	public static void Tap(string label, string kind = null)
 	{
-		Drawn d = Find(label);
+		Drawn d = Find(label, kind);
 		Assert.True(d != null, label + " is not on the screen:\n" + Program.Print());
 		Run($"tap {d.center.x} {d.center.y}");
 	}

@@ -71,7 +71,7 @@ public class Main : MonoBehaviour
 		}
 	}
 
-	// The board stands in the middle of the screen's short side, a little above its centre.
+	// The board stands in the middle of the screen, a little above its centre.
 	protected virtual void GetSizes()
 	{
 		portrait = Screen.height > Screen.width;
@@ -84,7 +84,8 @@ public class Main : MonoBehaviour
 		Tile.reach = Tile.half;
 		Pupil.range = Tile.size / 30f / Tile.size;
 		left = (Screen.width - size.x * Tile.size) / 2f;
-		bottom = (Screen.height - size.y * Tile.size) / 2f + Screen.height * 0.05f;
+		// The glossary writes its descriptions below its board, so that board stands at the top.
+		bottom = Level.game == 3 ? Screen.height * 0.95f - size.y * Tile.size : (Screen.height - size.y * Tile.size) / 2f + Screen.height * 0.05f;
 		fingeroffset = 0f;
 		AutoResize.ratio = (portrait ? Screen.height : Screen.width) / 1024f;
 		tile.scale = eye.transform.localScale = new Vector3(Tile.size, Tile.size, 1f);
@@ -145,6 +146,12 @@ public class Main : MonoBehaviour
 		if (this is Game) ((Game)this).ScanSmiles(false, false);
 		iparent.localScale = Vector3.zero;
 
+		// Game's intro pops the tiles in once the goals are shown; elsewhere they pop in at once.
+		if (!(this is Game))
+		{
+			iTween.ScaleTo(iparent.gameObject, iTween.Hash("scale", Vector3.one, "time", 1f + available.Count * 0.0375f, "easetype", iTween.EaseType.easeOutElastic, "onstart", "SpawnNext", "onstarttarget", gameObject));
+			return;
+		}
 		introStep = 0;
 		introPercents = new float[4];
 		for (int i = 0; i < 4; i++)

@@ -112,17 +112,21 @@ static class Scenes
 		return go.AddComponent<tk2dSprite>();
 	}
 
-	// The eye of a quad, with its iris as child 0.
+	// The eye of a quad, with its iris as child 0; its RegenQuad knows both, as the prefab would.
 	static tk2dSprite Eye()
 	{
 		GameObject go = Prefab("Eye");
 		tk2dSprite eye = go.AddComponent<tk2dSprite>();
 		eye.spriteId = 30;
-		go.AddComponent<RegenQuad>().enabled = false;
 		GameObject iris = new GameObject("Iris");
 		iris.transform.parent = go.transform;
-		iris.AddComponent<tk2dSprite>().spriteId = 37;
+		tk2dSprite pupil = iris.AddComponent<tk2dSprite>();
+		pupil.spriteId = 37;
 		iris.AddComponent<Pupil>();
+		RegenQuad regen = go.AddComponent<RegenQuad>();
+		regen.enabled = false;
+		regen.sprite = eye;
+		regen.iris = pupil;
 		return eye;
 	}
 

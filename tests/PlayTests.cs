@@ -158,7 +158,10 @@ public class PlayTests
 		Session.Run("wait 5");
 		Assert.Equal(1, game.introStep);
 
-		Session.Run("key Escape");
+		game.started = true;
+		Engine.Pause(true);
+		Assert.Equal(0f, Time.timeScale);
+		Session.Run("wait 0.1");
 		Session.Tap("Home");
 		Assert.StartsWith("scene Home", Session.Run("wait 1", "screen"));
 	}

@@ -42,7 +42,13 @@ static class Session
 		Program.Start();
 	}
 
-	public static string Run(params string[] commands) => string.Concat(commands.Select(Program.Run));
+	// Commands as the player takes them; a script that throws fails the test.
+	public static string Run(params string[] commands)
+	{
+		string printed = string.Concat(commands.Select(Program.Run));
+		Assert.Empty(Engine.errors);
+		return printed;
+	}
 
 	public static Drawn Find(string label, string kind = null) => GUI.drawn.FirstOrDefault(d => d.label == label && (kind == null || d.kind == kind));
 

@@ -58,6 +58,7 @@ namespace UnityEngine
 			set
 			{
 				if (activeSelf == value) return;
+				if (!value) Engine.Sleep(this);
 				activeSelf = value;
 				if (value) Engine.Wake(this);
 			}
@@ -222,7 +223,10 @@ namespace UnityEngine
 		internal void Step(Coroutine c)
 		{
 			if (c.done) return;
-			if (!c.routine.MoveNext()) { c.done = true; return; }
+			bool more;
+			try { more = c.routine.MoveNext(); }
+			catch (Exception e) { Engine.Log(e); more = false; }
+			if (!more) { c.done = true; return; }
 			object y = c.routine.Current;
 			c.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds : Time.time + 1e-4f;
 		}
@@ -247,8 +251,10 @@ namespace UnityEngine
 		{
 			MethodInfo m = Engine.Find(GetType(), methodName);
 			if (m == null) return;
-			object r = Engine.Invoke(this, m, value);
-			if (r is IEnumerator e) StartCoroutine(e, methodName);
+			object r = null;
+			try { r = Engine.Invoke(this, m, value); }
+			catch (Exception e) { Engine.Log(e); }
+			if (r is IEnumerator routine) StartCoroutine(routine, methodName);
 		}
 		internal object Call(string methodName, object value)
 		{
@@ -294,6 +300,14 @@ namespace UnityEngine
 	// The frame loop of the engine stand-in.
 	public static class Engine
 	{
+		// As in Unity, an exception in a script is logged and the game goes on.
+		public static readonly List<Exception> errors = new List<Exception>();
+		internal static void Log(Exception e)
+		{
+			errors.Add(e);
+			Console.Error.WriteLine(e);
+		}
+
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> doomed = new List<Object>();
 		internal static readonly List<(Object obj, float at)> later = new List<(Object, float)>();
@@ -335,6 +349,17 @@ namespace UnityEngine
 				if (b.enabled && !b.enabledCalled && b) { b.enabledCalled = true; Send(b, "OnEnable"); }
 			}
 			foreach (Transform child in go.transform.children.ToArray()) Wake(child.gameObject);
+		}
+
+		// What goes inactive stops its coroutines and is enabled again when it comes back, as in Unity.
+		internal static void Sleep(GameObject go)
+		{
+			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>())
+			{
+				b.enabledCalled = false;
+				b.StopAllCoroutines();
+			}
+			foreach (Transform child in go.transform.children) Sleep(child.gameObject);
 		}
 
 		// A prefab: a template that is never updated, only cloned.
@@ -476,6 +501,7 @@ namespace UnityEngine
 			objects.Clear();
 			doomed.Clear();
 			later.Clear();
+			errors.Clear();
 			nextScene = null;
 			Time.time = Time.timeSinceLevelLoad = Time.realtimeSinceStartup = 0;
 			Time.timeScale = 1;

@@ -136,6 +136,10 @@ public class MonsterTests
 		Assert.Equal(4f, Board.Get<float>(game, "stop"));
 		Assert.Contains("Sounds/Ice", Sound.Played());
 		float time = TimeLeft(game);
+		Tile boomy = Board.At(3, 3);
+		boomy.SetType(9, false);
+		game.ScanSmiles(true, true);
+		Assert.Equal(5, boomy.timer);
 		Session.Run("wait 2");
 		Assert.Equal(time, TimeLeft(game));
 		Session.Run("wait 3");

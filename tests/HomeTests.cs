@@ -8,13 +8,6 @@ public class HomeTests
 
 	static string Screen() => Session.Run("wait 1", "screen");
 
-	static void OpenList(params (string, int)[] prefs)
-	{
-		Session.Start(prefs);
-		Session.Run("wait 3");
-		Session.Tap("Home/Home_0");
-	}
-
 	[Fact]
 	public void FirstPlayGoesThroughT0IntoLevel1()
 	{
@@ -30,7 +23,7 @@ public class HomeTests
 	[Fact]
 	public void LevelListShowsLevelsAndScrolls()
 	{
-		OpenList(Won(1));
+		Session.OpenList(Won(1));
 		string list = Screen();
 		Assert.Contains("Label \"Select a Level\"", list);
 		Assert.Contains("Label \"1\"", list);
@@ -48,11 +41,11 @@ public class HomeTests
 	[Fact]
 	public void OpenLevelsStartWithTheirTutorial()
 	{
-		OpenList(Won(13));
+		Session.OpenList(Won(13));
 		Session.Tap("2");
 		Assert.StartsWith("scene T1", Screen());
 
-		OpenList(Won(13));
+		Session.OpenList(Won(13));
 		Session.Run("drag 240 700 240 100", "drag 240 700 240 100");
 		Session.Tap("13");
 		Assert.StartsWith("scene Main", Screen());
@@ -62,7 +55,7 @@ public class HomeTests
 	[Fact]
 	public void LockedLevelsAskForSkipsOrDeluxe()
 	{
-		OpenList(Won(1));
+		Session.OpenList(Won(1));
 		Session.Tap("Boomy short circuits.\nMatch a Smile with him before he explodes!");
 		Assert.Contains("Label \"Skip a Level?\"", Screen());
 		Session.Tap("Yes");
@@ -72,7 +65,7 @@ public class HomeTests
 		Session.Tap("3");
 		Assert.StartsWith("scene T2", Screen());
 
-		OpenList(Won(1).Append(("SK", 0)).ToArray());
+		Session.OpenList(Won(1).Append(("SK", 0)).ToArray());
 		Session.Tap("New game mode!\nDefuse 3 Boomys to win!");
 		Assert.Contains("Label \"Buy Skips?\"", Screen());
 		Session.Tap("Yes");
@@ -85,7 +78,7 @@ public class HomeTests
 		Session.Tap("Yes");
 		Assert.Equal(3, Player.skips);
 
-		OpenList(Won(16));
+		Session.OpenList(Won(16));
 		Session.Run("drag 240 700 240 100", "drag 240 700 240 100");
 		Session.Tap("Don't get cross eyed!");
 		Assert.Contains("Label \"Unlock Deluxe?\"", Screen());
@@ -181,7 +174,7 @@ public class HomeTests
 	[Fact]
 	public void EscapeClosesThenAsksToExit()
 	{
-		OpenList(Won(1));
+		Session.OpenList(Won(1));
 		Session.Run("wait 1", "key Escape");
 		Assert.DoesNotContain("Select a Level", Screen());
 		Session.Run("key Escape");

@@ -50,6 +50,14 @@ static class Session
 		return printed;
 	}
 
+	// Home's level list, as Play opens it once a level is won.
+	public static void OpenList(params (string, int)[] prefs)
+	{
+		Start(prefs);
+		Run("wait 3");
+		Tap("Home/Home_0");
+	}
+
 	public static Drawn Find(string label, string kind = null) => GUI.drawn.FirstOrDefault(d => d.label == label && (kind == null || d.kind == kind));
 
 	public static void Tap(string label, string kind = null)

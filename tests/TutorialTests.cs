@@ -9,9 +9,7 @@ public class TutorialTests
 	[Fact]
 	public void ATutorialAndItsEPageComeBeforeTheLevel()
 	{
-		Session.Start(("L0", 1));
-		Session.Run("wait 3");
-		Session.Tap("Home/Home_0");
+		Session.OpenList(("L0", 1));
 		Session.Tap("2");
 		Assert.Equal("T1", Scene());
 		Session.Tap("Arrow");
@@ -70,9 +68,7 @@ public class TutorialTests
 	[Fact]
 	public void PauseMenuShowsTheLevelsTutorialAndComesBack()
 	{
-		Session.Start(("L0", 1), ("L1", 1), ("L2", 1), ("L3", 1));
-		Session.Run("wait 3");
-		Session.Tap("Home/Home_0");
+		Session.OpenList(("L0", 1), ("L1", 1), ("L2", 1), ("L3", 1));
 		Session.Tap("5", "Label");
 		Session.Run("wait 0.5");
 		Session.Tap("Arrow");

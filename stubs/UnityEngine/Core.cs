@@ -439,9 +439,10 @@ namespace UnityEngine
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			Time.realtimeSinceStartup += Time.step;
 			Input.BeginFrame();
-			foreach (MonoBehaviour b in Live()) if (!b.started && b && b.gameObject.activeInHierarchy) { b.started = true; Send(b, "Start"); }
-			foreach (MonoBehaviour b in Live()) if (b.started && b && b.gameObject.activeInHierarchy) Send(b, "Update");
-			foreach (MonoBehaviour b in Live()) if (b.gameObject.activeInHierarchy) b.Tick();
+			IEnumerable<MonoBehaviour> live = Live();
+			foreach (MonoBehaviour b in live) if (!b.started && b && b.gameObject.activeInHierarchy) { b.started = true; Send(b, "Start"); }
+			foreach (MonoBehaviour b in live) if (b.started && b && b.gameObject.activeInHierarchy) Send(b, "Update");
+			foreach (MonoBehaviour b in live) if (b && b.gameObject.activeInHierarchy) b.Tick();
 			GUI.Frame(Live());
 			EndFrame();
 			Input.EndFrame();

@@ -65,7 +65,7 @@ public class Main : MonoBehaviour
 				t.pos = CellPosition(t.x, t.y);
 				if (t.sprite) t.getTransform().position = t.pos;
 			}
-			iparent.position = SetZ(CellPosition(size.x / 2f - 0.5f, size.y / 2f - 0.5f), 0f);
+			iparent.position = BoardCentre();
 			for (int x = 0; x < size.x; x++) for (int y = 0; y < size.y; y++)
 				if (isles[x, y]) isles[x, y].transform.position = SetZ(CellPosition(x, y), 1f);
 		}
@@ -92,6 +92,11 @@ public class Main : MonoBehaviour
 		isle.scale = new Vector3(Tile.size, Tile.size, 1f);
 	}
 
+	Vector3 BoardCentre()
+	{
+		return CellPosition(size.x / 2f - 0.5f, size.y / 2f - 0.5f);
+	}
+
 	public Vector3 CellPosition(float x, float y)
 	{
 		return new Vector3(left + (x + 0.5f) * Tile.size, bottom + (y + 0.5f) * Tile.size, 0f);
@@ -112,7 +117,7 @@ public class Main : MonoBehaviour
 	{
 		GetSizes();
 		iparent = new GameObject("IParent").transform;
-		iparent.position = SetZ(CellPosition(size.x / 2f - 0.5f, size.y / 2f - 0.5f), 0f);
+		iparent.position = BoardCentre();
 		isles = new tk2dSprite[size.x, size.y];
 		refs = new Idx2[size.x, size.y];
 		tiles = new Tile[size.x * size.y];

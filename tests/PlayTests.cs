@@ -99,6 +99,19 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void PuzzleOneIsClearedInTwoDrags()
+	{
+		Game game = Board.Open(0, 1);
+		Session.Run($"drag {Board.Cell(1, 0)} {Board.Cell(1, 2)}", "wait 1");
+		Assert.Equal(3, game.tiles.Count(t => !t.HasNoTile()));
+		Session.Run($"drag {Board.Cell(2, 0)} {Board.Cell(1, 3)}", "wait 6");
+		Assert.All(game.tiles, t => Assert.True(t.HasNoTile()));
+		Assert.Equal(2, game.moves);
+		Assert.Contains("Menu/W_5", Session.Run("screen"));
+		Assert.Equal(7, PlayerPrefs.GetInt("P0"));
+	}
+
+	[Fact]
 	public void RestartAndHomeFromTheEndScreen()
 	{
 		Game game = Board.Open(0);

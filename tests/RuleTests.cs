@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +34,20 @@ public class RuleTests
 		game = Scan((0, 0, "- eye - -"), (1, 1, "- - c0 -"), (1, 0, "eye - - -"), (0, 1, "- - - c90"));
 		Assert.Equal(new[] { 4, 2, 1 }, game.faces);
 		Assert.Equal(1, game.smiles);
+	}
+
+	[Fact]
+	public void NoBoardStartsWithASmile()
+	{
+		for (int game = 0; game < 2; game++)
+		{
+			for (int i = 0; i < (game == 0 ? Level.list.Length : Level.puzzles.Length); i++)
+			{
+				Game g = Board.Open(i, game);
+				g.ScanSmiles(true, false);
+				Assert.True(g.faces.Sum() == 0, (game == 0 ? "Level " : "Puzzle ") + (i + 1));
+			}
+		}
 	}
 
 	[Fact]

@@ -107,39 +107,74 @@ public class Tile
 		}
 	}
 
+	// The faces that forces 5 and up name, quads [0,0] [1,0] [0,1] [1,1]: an eye (E), nothing (N), or a curve at its rotation.
+	const int E = -1, N = -2;
+	static readonly int[][] FACES = new int[][]
+	{
+		new int[] { E, 180, 180, N },
+		new int[] { 270, E, 180, N },
+		new int[] { E, 0, E, 90 },
+		new int[] { 90, 0, N, E },
+		new int[] { 0, 180, N, E },
+		new int[] { N, 270, N, 270 },
+		new int[] { N, E, 0, 90 },
+		new int[] { E, E, N, 90 },
+		new int[] { N, E, 90, E },
+		new int[] { N, E, E, 180 },
+		new int[] { 0, 0, E, N },
+		new int[] { N, E, 270, 90 },
+		new int[] { 0, 180, E, E },
+		new int[] { 90, E, 270, E },
+		new int[] { 90, 0, E, E },
+		new int[] { E, 90, E, 270 },
+		new int[] { 0, E, 270, E },
+		new int[] { E, 90, E, 90 },
+		new int[] { 0, E, 90, E },
+		new int[] { N, 180, N, 180 },
+		new int[] { 180, N, N, E },
+		new int[] { E, 0, E, 270 },
+		new int[] { N, E, 270, 180 },
+		new int[] { 0, N, E, 90 },
+		new int[] { 0, E, E, 90 },
+		new int[] { E, 180, E, N },
+		new int[] { E, E, 270, 0 },
+		new int[] { N, 270, E, 180 }
+	};
+
 	// A face: two eyes (now and then one) and one or two curves. From force 5 up the force names the face.
 	public void AddFace(bool regen)
 	{
 		if (HasNoTile()) return;
-		System.Random named = force >= 5 ? new System.Random(force) : null;
-		int[] order = new int[] { 0, 1, 2, 3 };
-		for (int n = 3; n > 0; n--)
+		if (force >= 5)
 		{
-			int k = Range(named, 0, n + 1), temp = order[k];
-			order[k] = order[n];
-			order[n] = temp;
-		}
-		int eyeCount = Range(named, 0, 4) == 0 ? 1 : 2;
-		int curveCount = Range(named, 1, 3);
-		for (int n = 0; n < 4; n++)
-		{
-			int i = order[n] % 2, j = order[n] / 2;
-			Quad q = quads[i, j];
-			if (n < eyeCount) q.id = 0;
-			else if (n < eyeCount + curveCount)
+			for (int n = 0; n < 4; n++)
 			{
-				q.id = 1;
-				q.SetCurveTemp(0, (ROTATIONS[i, j] + 90 * Range(named, 0, 4)) % 360);
+				Quad q = quads[n % 2, n / 2];
+				int f = FACES[force - 5][n];
+				q.id = f == E ? 0 : f == N ? 2 : 1;
+				if (f >= 0) q.SetCurveTemp(0, f);
 			}
-			else q.id = 2;
+		}
+		else
+		{
+			int[] order = Quad.RandomOrder();
+			int eyeCount = Random.Range(0, 4) == 0 ? 1 : 2;
+			int curveCount = Random.Range(1, 3);
+			for (int n = 0; n < 4; n++)
+			{
+				int i = order[n] % 2, j = order[n] / 2;
+				Quad q = quads[i, j];
+				if (n < eyeCount) q.id = 0;
+				else if (n < eyeCount + curveCount)
+				{
+					q.id = 1;
+					q.SetCurveTemp(0, (ROTATIONS[i, j] + 90 * Random.Range(0, 4)) % 360);
+				}
+				else q.id = 2;
+			}
 		}
 		SetEyes();
 		SetCurves();
-	}
-
-	static int Range(System.Random named, int min, int max)
-	{
-		return named != null ? named.Next(min, max) : Random.Range(min, max);
 	}
 
 	// The tile squared up again; unless its face is kept, the face is gone.

@@ -113,15 +113,15 @@ public class Tile
 	{
 		new int[] { E, 180, 180, N },
 		new int[] { 270, E, 180, N },
-		new int[] { E, 0, E, 90 },
-		new int[] { 90, 0, N, E },
-		new int[] { 0, 180, N, E },
-		new int[] { N, 270, N, 270 },
-		new int[] { N, E, 0, 90 },
+		new int[] { 270, E, 0, E },
+		new int[] { 180, E, E, 0 },
+		new int[] { N, 90, 270, N },
+		new int[] { E, E, 90, 270 },
+		new int[] { 180, N, 270, E },
 		new int[] { E, E, N, 90 },
 		new int[] { N, E, 90, E },
 		new int[] { N, E, E, 180 },
-		new int[] { 0, 0, E, N },
+		new int[] { N, N, E, 0 },
 		new int[] { N, E, 270, 90 },
 		new int[] { 0, 180, E, E },
 		new int[] { 90, E, 270, E },
@@ -131,14 +131,14 @@ public class Tile
 		new int[] { E, 90, E, 90 },
 		new int[] { 0, E, 90, E },
 		new int[] { N, 180, N, 180 },
-		new int[] { 180, N, N, E },
+		new int[] { 90, N, E, N },
 		new int[] { E, 0, E, 270 },
-		new int[] { N, E, 270, 180 },
-		new int[] { 0, N, E, 90 },
-		new int[] { 0, E, E, 90 },
-		new int[] { E, 180, E, N },
-		new int[] { E, E, 270, 0 },
-		new int[] { N, 270, E, 180 }
+		new int[] { 180, 270, N, N },
+		new int[] { 180, N, E, 90 },
+		new int[] { 270, 0, E, E },
+		new int[] { 180, E, N, 180 },
+		new int[] { E, N, N, 0 },
+		new int[] { N, 270, N, 180 }
 	};
 
 	// A face: two eyes (now and then one) and one or two curves. From force 5 up the force names the face.

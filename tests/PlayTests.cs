@@ -102,13 +102,49 @@ public class PlayTests
 	public void PuzzleOneIsClearedInTwoDrags()
 	{
 		Game game = Board.Open(0, 1);
-		Session.Run($"drag {Board.Cell(1, 0)} {Board.Cell(1, 2)}", "wait 1");
+		Board.Play("1,0>1,2");
 		Assert.Equal(3, game.tiles.Count(t => !t.HasNoTile()));
-		Session.Run($"drag {Board.Cell(2, 0)} {Board.Cell(1, 3)}", "wait 6");
+		Board.Play("2,0>1,3");
+		Session.Run("wait 5");
 		Assert.All(game.tiles, t => Assert.True(t.HasNoTile()));
 		Assert.Equal(2, game.moves);
 		Assert.Contains("Menu/W_5", Session.Run("screen"));
 		Assert.Equal(7, PlayerPrefs.GetInt("P0"));
+	}
+
+	[Fact]
+	public void PuzzlesAreClearedWithinTheirMoves()
+	{
+		foreach (var (puzzle, moves, turns, plan) in new[] {
+			(2, 2, 2, "1,0 0,1>2,2 0,4 2,2>1,4"),
+			(3, 0, 11, "2,1 0,0 0,0 1,0 1,2 2,2 2,3 2,3 2,3 0,4 0,4"),
+			(4, 3, 0, "1,2>2,3 2,1>0,4 2,0>1,2"),
+			(5, 3, 0, "0,0>1,2 2,2>1,0 2,4>0,3"),
+			(7, 3, 0, "1,2>1,4 2,0>0,4 0,4>2,3"),
+			(8, 5, 0, "0,3>2,4 0,0>1,2 2,0>0,2 1,0>1,2 0,4>2,2") })
+		{
+			Game game = Board.Open(puzzle - 1, 1);
+			Board.Play(plan);
+			Assert.True(game.tiles.All(t => t.HasNoTile()), "Puzzle " + puzzle);
+			Assert.Equal((moves, turns), (game.moves, game.rotations));
+			Assert.True(Main.victory);
+		}
+	}
+
+	[Fact]
+	public void LevelsOneTwoAndSixPlayAsTheirNotesSay()
+	{
+		Game game = Board.Open(0);
+		Board.Play("0,1>1,1");
+		Assert.Equal((2, 0), (game.smiles, game.rotations));
+		game = Board.Open(1);
+		Board.Play("1,1 1,1 2,1 1,1 1,1 2,1 1,1 1,1 2,1");
+		Assert.Equal((3, 0), (game.smiles, game.moves));
+		game = Board.Open(5);
+		Board.Play("0,0 0,0>1,1 3,3>2,1 1,1 3,0>1,1 0,3>1,2");
+		Assert.Equal(4, game.types[9]);
+		Assert.Equal(0, game.exploTi);
+		Assert.True(Main.victory);
 	}
 
 	[Fact]

@@ -108,6 +108,16 @@ static class Board
 		return t;
 	}
 
+	// Moves as "x,y>x,y" (a drag) or "x,y" (a tap), each followed by a second of play.
+	public static void Play(string moves)
+	{
+		foreach (string move in moves.Split(' '))
+		{
+			int[] c = move.Split(',', '>').Select(int.Parse).ToArray();
+			Session.Run(c.Length == 2 ? "tap " + Cell(c[0], c[1]) : $"drag {Cell(c[0], c[1])} {Cell(c[2], c[3])}", "wait 1");
+		}
+	}
+
 	public static void Blank()
 	{
 		foreach (Tile t in Main.entity.tiles) if (!t.HasNoTile()) Face(t.x, t.y, "- - - -");

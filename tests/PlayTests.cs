@@ -102,9 +102,9 @@ public class PlayTests
 	public void PuzzleOneIsClearedInTwoDrags()
 	{
 		Game game = Board.Open(0, 1);
-		Board.Play("1,0>1,2");
-		Assert.Equal(3, game.tiles.Count(t => !t.HasNoTile()));
-		Board.Play("2,0>1,3");
+		Board.Play("1,1>1,2");
+		Assert.Equal(6, game.tiles.Count(t => !t.HasNoTile()));
+		Board.Play("1,0>1,4");
 		Session.Run("wait 5");
 		Assert.All(game.tiles, t => Assert.True(t.HasNoTile()));
 		Assert.Equal(2, game.moves);
@@ -116,12 +116,13 @@ public class PlayTests
 	public void PuzzlesAreClearedWithinTheirMoves()
 	{
 		foreach (var (puzzle, moves, turns, plan) in new[] {
-			(2, 2, 2, "1,0 0,1>2,2 0,4 2,2>1,4"),
-			(3, 0, 11, "2,1 0,0 0,0 1,0 1,2 2,2 2,3 2,3 2,3 0,4 0,4"),
-			(4, 3, 0, "1,2>2,3 2,1>0,4 2,0>1,2"),
-			(5, 3, 0, "0,0>1,2 2,2>1,0 2,4>0,3"),
-			(7, 3, 0, "1,2>1,4 2,0>0,4 0,4>2,3"),
-			(8, 5, 0, "0,3>2,4 0,0>1,2 2,0>0,2 1,0>1,2 0,4>2,2") })
+			(2, 2, 2, "0,1>2,2 1,0 0,4 2,2>1,4"),
+			(3, 0, 14, "0,0 0,0 1,0 0,4 0,4 1,2 1,2 1,2 2,0 2,2 2,2 2,4 2,4 2,1"),
+			(4, 3, 0, "1,2>2,3 0,4>2,1 2,0>1,2"),
+			(5, 3, 2, "0,0>1,2 1,4>2,2 0,3 0,3 2,0>1,4"),
+			(6, 5, 0, "1,4>2,0 0,2>2,1 0,3>0,2 2,4>1,2 0,0>0,1"),
+			(7, 3, 0, "1,2>1,4 0,4>2,0 0,4>2,3"),
+			(8, 5, 0, "0,3>2,4 0,0>1,2 0,1>1,4 1,0>2,4 2,0>1,4") })
 		{
 			Game game = Board.Open(puzzle - 1, 1);
 			Board.Play(plan);
@@ -135,16 +136,28 @@ public class PlayTests
 	public void LevelsOneTwoAndSixPlayAsTheirNotesSay()
 	{
 		Game game = Board.Open(0);
-		Board.Play("0,1>1,1");
+		Board.Play("0,0>1,2");
 		Assert.Equal((2, 0), (game.smiles, game.rotations));
 		game = Board.Open(1);
-		Board.Play("1,1 1,1 2,1 1,1 1,1 2,1 1,1 1,1 2,1");
+		Board.Play("0,2 1,1 1,2 0,2 1,2 2,0 2,1 1,1");
 		Assert.Equal((3, 0), (game.smiles, game.moves));
 		game = Board.Open(5);
 		Board.Play("0,0 0,0>1,1 3,3>2,1 1,1 3,0>1,1 0,3>1,2");
 		Assert.Equal(4, game.types[9]);
 		Assert.Equal(0, game.exploTi);
 		Assert.True(Main.victory);
+	}
+
+	[Fact]
+	public void LevelElevenIsWonByUnlockingItsChainys()
+	{
+		Game game = Board.Open(10);
+		// A turned tile under (0,2) unlocks it; then (0,3) from (0,2), (1,4) from (0,4), (3,3) from (2,3), (2,4) from (1,4).
+		Board.Play("0,0>0,1 0,1 3,0 3,0 3,0 3,0>0,2 0,0 0,0>0,4 3,0 3,0 3,0 3,0>2,3 0,3 0,3 0,3 0,3>1,4");
+		Assert.Equal(5, game.types[1]);
+		Assert.True(Main.victory);
+		Session.Tap("Arrow");
+		Assert.Contains("Menu/W_5", Session.Run("wait 5", "screen"));
 	}
 
 	[Fact]

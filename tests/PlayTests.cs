@@ -23,6 +23,10 @@ public class PlayTests
 		Assert.Empty(game.available);
 		Assert.Equal(16, board.Split('\n').Count(l => l.StartsWith("  tile ")));
 		Assert.Contains("Button \"Menu/M_1\"", board);
+
+		// A pupil looks around whichever iris it wears.
+		Board.Face(0, 0, "eye - - -")[0, 1].iris.spriteId = 41;
+		Session.Run("wait 1");
 	}
 
 	[Fact]

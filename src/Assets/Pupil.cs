@@ -23,6 +23,7 @@ public class Pupil : MonoBehaviour {
 			{ 38, Sway },
 			{ 39, Null },
 			{ 40, Look },
+			{ 41, Look },
 			{ 42, Spin },
 			{ 43, Look },
 			{ 44, Sway },

@@ -88,7 +88,7 @@ public class Quad {
 		int[] a = new int[] {0, 1, 2, 3};
 		int n = 4;
 		while (n > 1) {
-			int k = UnityEngine.Random.Range(0, --n);
+			int k = UnityEngine.Random.Range(0, n--);
 			int temp = a[k];
 			a[k] = a[n];
 			a[n] = temp;

@@ -151,7 +151,7 @@ public class Home : MonoBehaviour {
 				scroll -= deltaTouch;
 			} else if(Mathf.Abs(deltaTouch) > 0.1f) scroll -= (deltaTouch *= 0.9f);
 			if(scroll > 0) { deltaTouch /= 4f; scroll = Mathf.Min(scroll * 0.7f, area * 0.1f); if(scroll < 0.05f) scroll = 0f; }
-			if(scroll < max) { deltaTouch /= 4f; scroll = max + Mathf.Max((scroll - max) * 0.7f, max - area * 0.1f); if(scroll > max - 0.05f) scroll = max; }
+			if(scroll < max) { deltaTouch /= 4f; scroll = max + Mathf.Max((scroll - max) * 0.7f, -area * 0.1f); if(scroll > max - 0.05f) scroll = max; }
 		}
 	}
 	void OnGUI() {

@@ -796,8 +796,8 @@ public class Game : Main
 			}
 			if (!hitStar)
 			{
-				int x = Mathf.FloorToInt((Input.touches[0].position.x - left) / Tile.size);
-				int y = Mathf.FloorToInt((Input.touches[0].position.y - bottom) / Tile.size);
+				int x = Mathf.FloorToInt((Input.mousePosition.x - left) / Tile.size);
+				int y = Mathf.FloorToInt((Input.mousePosition.y - bottom) / Tile.size);
 				if (x < size.x && y < size.y && x >= 0 && y >= 0 && isles != null && (bool)isles[x, y])
 				{
 					Tile t = UGetTileFromRef(ref x, ref y);

@@ -103,7 +103,7 @@ public class Quad {
 		if (type == (int)Tile.Type.JOKER) {
 			return 66 + orientation;
 		} else if (type == (int)Tile.Type.ROBOTIK) {
-			return 69 + UnityEngine.Random.Range(0, 5);
+			return 69 + UnityEngine.Random.Range(0, ROBO_NUM_CURVES);
 		}
 		return CURVE_IDS[orientation] + UnityEngine.Random.Range(0, Quad.NUM_CURVES);
 	}

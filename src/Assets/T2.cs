@@ -21,9 +21,9 @@ public class T2 : TMonster {
 			for (int j = 0; j < 2; j ++) {
 				if (quads[j, 0].spriteId == 35){
 					if (Random.Range(0, 10) == 0) 
-						quads[j, 0].spriteId = 69 + Random.Range(0, 5);
+						quads[j, 0].spriteId = 69 + Random.Range(0, Quad.ROBO_NUM_CURVES);
 				} else if (Random.Range(0, (5 - step) * 8) == 0) quads[j, 0].spriteId = 35;
-				else quads[j, 0].spriteId = 69 + Random.Range(0, 5);
+				else quads[j, 0].spriteId = 69 + Random.Range(0, Quad.ROBO_NUM_CURVES);
 			}
 		}
 	}

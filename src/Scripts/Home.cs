@@ -84,7 +84,7 @@ public class Home : MonoBehaviour {
 		Pupil.range = Tile.size / 30f / Tile.size;
 
 		tile = ((GameObject)Instantiate(tilePrefab.gameObject, new Vector3(trim.x + area * 0.3f, -Tile.size * 1.5f, 0), Quaternion.identity)).GetComponent<tk2dSprite>();
-		int type = Player.stars == 0 ? 0 : Random.Range(0, SOUND_ON);
+		int type = Player.stars == 0 ? 0 : Random.Range(0, 10);
 		if(type != 0) tile.spriteId = 16 + type;
 
 		quads = new tk2dSprite[2, 2];
@@ -119,9 +119,9 @@ public class Home : MonoBehaviour {
 		if(tile.spriteId == 25 && Random.Range(0, 6) == 0) {
 			tk2dSprite quad = quads[1, 0];
 			if(quad.spriteId == 35) {
-				if(Random.Range(0, SOUND_ON) == 0) quad.spriteId = 69 + Random.Range(0, 5);
-			} else if(Random.Range(0, NEXT) == 0) quad.spriteId = 35;
-			else quad.spriteId = 69 + Random.Range(0, 5);
+				if(Random.Range(0, 10) == 0) quad.spriteId = 69 + Random.Range(0, Quad.ROBO_NUM_CURVES);
+			} else if(Random.Range(0, 12) == 0) quad.spriteId = 35;
+			else quad.spriteId = 69 + Random.Range(0, Quad.ROBO_NUM_CURVES);
 		}
 		if(Input.GetKeyDown(KeyCode.Escape)) {
 			if(unlockDialog >= 0) HidePopup(unlockDialog == HELP ? -4 : -3);

@@ -158,7 +158,7 @@ public class Game : Main
 			}
 			if (repaint)
 			{
-				GUI.BeginGroup(new Rect(0f, area * tweenSpeed, area, areaHalf));
+				GUI.BeginGroup(new Rect(0f, area * 0.25f, area, areaHalf));
 				float goalHeight = area * 0.167f;
 				for (int i = 0; i < current.goals.Length; i++)
 				{
@@ -178,7 +178,7 @@ public class Game : Main
 				}
 				GUI.EndGroup();
 			}
-			Rect buttonRect = new Rect(0f, area * 0.75f, area * ((!mixed) ? 0.33f : tweenSpeed), area * 0.2f);
+			Rect buttonRect = new Rect(0f, area * 0.75f, area * ((!mixed) ? 0.33f : 0.25f), area * 0.2f);
 			for (int i = 0; i < 3; i++)
 			{
 				GUI.color = ((guiClicked != 3 || i != 1) ? Color.white : Color.gray);
@@ -453,7 +453,7 @@ public class Game : Main
 		{
 			if (repaint && stop > 0f)
 			{
-				GUI.color = new Color32(200, 215, byte.MaxValue, (byte)(100f * stop * tweenSpeed));
+				GUI.color = new Color32(200, 215, byte.MaxValue, (byte)(100f * stop * 0.25f));
 				GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), Image.pixel, ScaleMode.StretchToFill);
 				GUI.color = Color.white;
 			}
@@ -489,7 +489,7 @@ public class Game : Main
 				{
 					if (introStep == 0)
 					{
-						GUI.DrawTexture(new Rect(trim.x + area * tweenSpeed, (float)(- Screen.height) * 0.3f + (float)Screen.height * ((!mixed || Level.idx >= 3) ? 0.4f : 0.6f) * introPercents[0], area * 0.45f, area * 0.45f), intromain, ScaleMode.StretchToFill);
+						GUI.DrawTexture(new Rect(trim.x + area * 0.25f, (float)(- Screen.height) * 0.3f + (float)Screen.height * ((!mixed || Level.idx >= 3) ? 0.4f : 0.6f) * introPercents[0], area * 0.45f, area * 0.45f), intromain, ScaleMode.StretchToFill);
 						if (hasExtraIntro)
 						{
 							GUI.DrawTextureWithTexCoords(new Rect(trim.x + area * 0.1f, (float)(- Screen.height) * 0.2f + (float)Screen.height * 0.2f * introPercents[0], area * 0.4f, area * 0.175f), Image.shake, new Rect(0.525f, (current.mode != 3) ? 0f : 0.225f, 0.475f, 0.225f));
@@ -517,7 +517,7 @@ public class Game : Main
 					}
 					else if (introStep == 1 && introPercents[0] < 1f)
 					{
-						Rect introRect = new Rect(trim.x + area * tweenSpeed, (float)Screen.height * ((!mixed || Level.idx >= 3) ? 0.1f : 0.3f) + (float)Screen.height * 1.2f * introPercents[0], area * 0.45f, area * 0.45f);
+						Rect introRect = new Rect(trim.x + area * 0.25f, (float)Screen.height * ((!mixed || Level.idx >= 3) ? 0.1f : 0.3f) + (float)Screen.height * 1.2f * introPercents[0], area * 0.45f, area * 0.45f);
 						Matrix4x4 savedMatrix = GUI.matrix;
 						GUIUtility.RotateAroundPivot(randRot * introPercents[0], new Vector2(introRect.x + introRect.width * 0.5f, introRect.y + introRect.height * 0.5f));
 						GUI.DrawTexture(introRect, intromain, ScaleMode.StretchToFill);
@@ -553,20 +553,20 @@ public class Game : Main
 				}
 				else if (taps.Count == 7 && shakePercent != 0f)
 				{
-					GUI.BeginGroup(new Rect(trim.x + area * tweenSpeed, trim.y, areaHalf, area));
-					GUIUtility.RotateAroundPivot(randRot * shakePercent, new Vector2(area * tweenSpeed, areaHalf));
+					GUI.BeginGroup(new Rect(trim.x + area * 0.25f, trim.y, areaHalf, area));
+					GUIUtility.RotateAroundPivot(randRot * shakePercent, new Vector2(area * 0.25f, areaHalf));
 					if (!shakeText)
 					{
-						GUIUtility.ScaleAroundPivot(new Vector2(shakePercent, shakePercent), new Vector2(area * tweenSpeed, areaHalf));
+						GUIUtility.ScaleAroundPivot(new Vector2(shakePercent, shakePercent), new Vector2(area * 0.25f, areaHalf));
 					}
 					if (!portrait)
 					{
-						GUIUtility.RotateAroundPivot(90f, new Vector2(area * tweenSpeed, areaHalf));
+						GUIUtility.RotateAroundPivot(90f, new Vector2(area * 0.25f, areaHalf));
 					}
 					GUI.DrawTexture(new Rect(0f, 0f, area, area), Image.shake, ScaleMode.StretchToFill);
 					if (!portrait)
 					{
-						GUIUtility.RotateAroundPivot(- 90f, new Vector2(area * tweenSpeed, areaHalf));
+						GUIUtility.RotateAroundPivot(- 90f, new Vector2(area * 0.25f, areaHalf));
 					}
 					GUI.EndGroup();
 					GUI.BeginGroup(new Rect(trim.x + area * 0.4f, trim.y + area * 0.225f, area * 0.2f, area * 0.6f));
@@ -633,7 +633,7 @@ public class Game : Main
 				GUI.Box(new Rect(-capWidth * 39f, 0f, capWidth * 40f, fraction.y), TA_timer[(!(stop > 0f)) ? 2 : 7], right_st);
 				GUI.EndGroup();
 			}
-			float inset = (float)Screen.width * ((!portrait) ? timerK : 0.02f);
+			float inset = (float)Screen.width * ((!portrait) ? 0.01f : 0.02f);
 			if (timed && TA_timer != null)
 			{
 				if (deathelapse > 0)
@@ -1724,62 +1724,62 @@ public class Game : Main
 		{
 			for (int y = 0; y < size.y; y++)
 			{
-				Tile t2 = UGetTileFromRef(ref x, ref y);
-				Tile t3 = GetTileFromRef(x, y + 1);
-				Tile t4 = GetTileFromRef(x + 1, y);
-				Tile t5 = GetTileFromRef(x + 1, y + 1);
-				if (t4 != null)
+				Tile tile = UGetTileFromRef(ref x, ref y);
+				Tile above = GetTileFromRef(x, y + 1);
+				Tile right = GetTileFromRef(x + 1, y);
+				Tile aboveRight = GetTileFromRef(x + 1, y + 1);
+				if (right != null)
 				{
-					if ((IsSpriteRotation(t4[0, 0], 270) && IsSpriteId(t2[1, 0], 0) && IsSpriteId(t2[1, 1], 0)) || (IsSpriteRotation(t2[1, 0], 180) && IsSpriteId(t4[0, 0], 0) && IsSpriteId(t4[0, 1], 0)))
+					if ((IsSpriteRotation(right[0, 0], 270) && IsSpriteId(tile[1, 0], 0) && IsSpriteId(tile[1, 1], 0)) || (IsSpriteRotation(tile[1, 0], 180) && IsSpriteId(right[0, 0], 0) && IsSpriteId(right[0, 1], 0)))
 					{
-						found.AddRange(PlaceStar(new Tile[2] { t2, t4 }, placestar, (!placestar) ? null : new Quad[4] { t2[1, 0], t2[1, 1], t4[0, 1], t4[0, 0] }));
+						found.AddRange(PlaceStar(new Tile[2] { tile, right }, placestar, (!placestar) ? null : new Quad[4] { tile[1, 0], tile[1, 1], right[0, 1], right[0, 0] }));
 					}
 				}
-				if (t3 != null)
+				if (above != null)
 				{
-					if ((IsSpriteRotation(t3[0, 0], 90) && IsSpriteId(t2[0, 1], 0) && IsSpriteId(t2[1, 1], 0)) || (IsSpriteRotation(t2[0, 1], 180) && IsSpriteId(t3[0, 0], 0) && IsSpriteId(t3[1, 0], 0)))
+					if ((IsSpriteRotation(above[0, 0], 90) && IsSpriteId(tile[0, 1], 0) && IsSpriteId(tile[1, 1], 0)) || (IsSpriteRotation(tile[0, 1], 180) && IsSpriteId(above[0, 0], 0) && IsSpriteId(above[1, 0], 0)))
 					{
-						found.AddRange(PlaceStar(new Tile[2] { t2, t3 }, placestar, (!placestar) ? null : new Quad[4] { t2[0, 1], t2[1, 1], t3[0, 0], t3[1, 0] }));
+						found.AddRange(PlaceStar(new Tile[2] { tile, above }, placestar, (!placestar) ? null : new Quad[4] { tile[0, 1], tile[1, 1], above[0, 0], above[1, 0] }));
 					}
 				}
-				if (wild || t4 == null || t3 == null)
+				if (wild || right == null || above == null)
 				{
 					continue;
 				}
-				if (IsSpriteId(t5[0, 0], 0) && IsSpriteId(t2[1, 1], 0))
+				if (IsSpriteId(aboveRight[0, 0], 0) && IsSpriteId(tile[1, 1], 0))
 				{
-					if (IsSpriteRotation(t3[1, 0], 90))
+					if (IsSpriteRotation(above[1, 0], 90))
 					{
-						found.AddRange(PlaceStar(new Tile[3] { t2, t5, t3 }, placestar, (!placestar) ? null : new Quad[3] { t2[1, 1], t5[0, 0], t3[1, 0] }));
+						found.AddRange(PlaceStar(new Tile[3] { tile, aboveRight, above }, placestar, (!placestar) ? null : new Quad[3] { tile[1, 1], aboveRight[0, 0], above[1, 0] }));
 					}
-					if (IsSpriteRotation(t4[0, 1], 270))
+					if (IsSpriteRotation(right[0, 1], 270))
 					{
-						found.AddRange(PlaceStar(new Tile[3] { t2, t5, t4 }, placestar, (!placestar) ? null : new Quad[3] { t2[1, 1], t5[0, 0], t4[0, 1] }));
+						found.AddRange(PlaceStar(new Tile[3] { tile, aboveRight, right }, placestar, (!placestar) ? null : new Quad[3] { tile[1, 1], aboveRight[0, 0], right[0, 1] }));
 					}
 					continue;
 				}
-				if (IsSpriteId(t3[1, 0], 0) && IsSpriteId(t4[0, 1], 0))
+				if (IsSpriteId(above[1, 0], 0) && IsSpriteId(right[0, 1], 0))
 				{
-					if (IsSpriteRotation(t2[1, 1], 180))
+					if (IsSpriteRotation(tile[1, 1], 180))
 					{
-						found.AddRange(PlaceStar(new Tile[3] { t3, t4, t2 }, placestar, (!placestar) ? null : new Quad[3] { t2[1, 1], t3[1, 0], t4[0, 1] }));
+						found.AddRange(PlaceStar(new Tile[3] { above, right, tile }, placestar, (!placestar) ? null : new Quad[3] { tile[1, 1], above[1, 0], right[0, 1] }));
 					}
-					if (IsSpriteRotation(t5[0, 0], 0))
+					if (IsSpriteRotation(aboveRight[0, 0], 0))
 					{
-						found.AddRange(PlaceStar(new Tile[3] { t3, t4, t5 }, placestar, (!placestar) ? null : new Quad[3] { t4[0, 1], t3[1, 0], t5[0, 0] }));
+						found.AddRange(PlaceStar(new Tile[3] { above, right, aboveRight }, placestar, (!placestar) ? null : new Quad[3] { right[0, 1], above[1, 0], aboveRight[0, 0] }));
 					}
 					continue;
 				}
-				if (IsSpriteId(t2[1, 1], 0) && IsSpriteRotation(t5[0, 0], 0))
+				if (IsSpriteId(tile[1, 1], 0) && IsSpriteRotation(aboveRight[0, 0], 0))
 				{
-					if ((IsSpriteId(t4[0, 1], 0) && IsSpriteRotation(t3[1, 0], 90)) || (IsSpriteId(t3[1, 0], 0) && IsSpriteRotation(t4[0, 1], 270)))
+					if ((IsSpriteId(right[0, 1], 0) && IsSpriteRotation(above[1, 0], 90)) || (IsSpriteId(above[1, 0], 0) && IsSpriteRotation(right[0, 1], 270)))
 					{
-						found.AddRange(PlaceStar(new Tile[4] { t2, t4, t3, t5 }, placestar, (!placestar) ? null : new Quad[4] { t2[1, 1], t4[0, 1], t3[1, 0], t5[0, 0] }));
+						found.AddRange(PlaceStar(new Tile[4] { tile, right, above, aboveRight }, placestar, (!placestar) ? null : new Quad[4] { tile[1, 1], right[0, 1], above[1, 0], aboveRight[0, 0] }));
 					}
 				}
-				else if (IsSpriteId(t5[0, 0], 0) && IsSpriteRotation(t2[1, 1], 180) && ((IsSpriteId(t3[1, 0], 0) && IsSpriteRotation(t4[0, 1], 270)) || (IsSpriteId(t4[0, 1], 0) && IsSpriteRotation(t3[1, 0], 90))))
+				else if (IsSpriteId(aboveRight[0, 0], 0) && IsSpriteRotation(tile[1, 1], 180) && ((IsSpriteId(above[1, 0], 0) && IsSpriteRotation(right[0, 1], 270)) || (IsSpriteId(right[0, 1], 0) && IsSpriteRotation(above[1, 0], 90))))
 				{
-					found.AddRange(PlaceStar(new Tile[4] { t2, t4, t3, t5 }, placestar, (!placestar) ? null : new Quad[4] { t2[1, 1], t4[0, 1], t3[1, 0], t5[0, 0] }));
+					found.AddRange(PlaceStar(new Tile[4] { tile, right, above, aboveRight }, placestar, (!placestar) ? null : new Quad[4] { tile[1, 1], right[0, 1], above[1, 0], aboveRight[0, 0] }));
 				}
 			}
 		}
@@ -2177,8 +2177,8 @@ public class Game : Main
 		if (place)
 		{
 			faces[matchTiles.Length - 2]++;
-			bool foundBoomy = false;
 			bool foundWheezy = false;
+			bool foundNasty = false;
 			Vector3 starspawn = Vector3.zero;
 			for (int i = 0; i < matchTiles.Length; i++)
 			{
@@ -2187,16 +2187,16 @@ public class Game : Main
 					if ((int)matchTiles[i] == 4)
 					{
 						iTween.ShakeRotation(matchTiles[i].getGameObject(), iTween.Hash("z", 5f, "time", tweenSpeed));
-						foundWheezy = true;
+						foundNasty = true;
 					}
 					else if ((int)matchTiles[i] == 3)
 					{
-						foundBoomy = true;
+						foundWheezy = true;
 					}
 				}
 				starspawn += matchTiles[i].pos;
 			}
-			if (!foundWheezy)
+			if (!foundNasty)
 			{
 				foreach (Tile t in matchTiles)
 				{
@@ -2211,7 +2211,7 @@ public class Game : Main
 			}
 			starspawn /= (float)matchTiles.Length;
 			starspawn.z = -0.1f;
-			if (!foundWheezy)
+			if (!foundNasty)
 			{
 				UnityEngine.Object.Instantiate(poof, SetZ(starspawn, -25f), Quaternion.identity);
 				if ((poofs += 1) == 1)
@@ -2263,9 +2263,9 @@ public class Game : Main
 				Play.Growl();
 				UnityEngine.Object.Instantiate(ploof, SetZ(starspawn, -25f), Quaternion.identity);
 			}
-			if (foundBoomy || foundWheezy)
+			if (foundWheezy || foundNasty)
 			{
-				if (foundWheezy)
+				if (foundNasty)
 				{
 					foreach (Tile t in matchTiles)
 					{
@@ -2277,7 +2277,7 @@ public class Game : Main
 					}
 				}
 			}
-			else if (!foundBoomy)
+			else if (!foundWheezy)
 			{
 				if (wild)
 				{
@@ -2322,8 +2322,8 @@ public class Game : Main
 				regen.quads = regen.quads.Where((RegenQuad r) => !quadsInIntersect.Contains(r.sprite));
 			}
 		}
-		int onWheezyCount = 0;
-		int onBoomyCount = 0;
+		int onSpookyCount = 0;
+		int onChillyCount = 0;
 		int exploSum = 0;
 		List<Tile> regenTiles = new List<Tile>();
 		bool containedRobot = false;
@@ -2335,11 +2335,11 @@ public class Game : Main
 				{
 					if ((int)tile == 5)
 					{
-						onBoomyCount++;
+						onChillyCount++;
 					}
 					else if ((int)tile == 6)
 					{
-						onWheezyCount++;
+						onSpookyCount++;
 					}
 				}
 				if ((int)tile == 9)
@@ -2389,7 +2389,7 @@ public class Game : Main
 			}
 			time = Mathf.Min(time + Mathf.RoundToInt((float)exploSum / ((!wild) ? 1.4f : 0.9f)), (float)maxtime);
 		}
-		if (onBoomyCount > 0)
+		if (onChillyCount > 0)
 		{
 			if (stop <= 0f)
 			{
@@ -2405,7 +2405,7 @@ public class Game : Main
 			}
 			stop = 4f;
 		}
-		if (onWheezyCount > 0)
+		if (onSpookyCount > 0)
 		{
 			if (!skull)
 			{
@@ -2418,7 +2418,7 @@ public class Game : Main
 				death = (6.53465366f * time * time / 60f + 0.0660066f * time) * timerK;
 			}
 			deathelapse = 2;
-			time /= (float)onWheezyCount * 2f;
+			time /= (float)onSpookyCount * 2f;
 		}
 		if (exploSum > highCombo)
 		{

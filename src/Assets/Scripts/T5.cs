@@ -41,7 +41,7 @@ public class T5 : TMonster
                 if (quads[i, 0].spriteId == 35)
                 {
                     if (Random.Range(0, 10) == 0)
-                        quads[i, 0].spriteId = 69 + Random.Range(0, 5);
+                        quads[i, 0].spriteId = 69 + Random.Range(0, Quad.ROBO_NUM_CURVES);
                 }
 
                 else
@@ -49,7 +49,7 @@ public class T5 : TMonster
                     if (Random.Range(0, 8) == 0)
                         quads[i, 0].spriteId = 35;
                     else
-                        quads[i, 0].spriteId = 69 + Random.Range(0, 5);
+                        quads[i, 0].spriteId = 69 + Random.Range(0, Quad.ROBO_NUM_CURVES);
                 }
             }
         }

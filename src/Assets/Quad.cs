@@ -78,10 +78,8 @@ public class Quad {
 		} else {
 			iris.gameObject.active = false;
 		}
-		Transform i_t = iris.transform;
-		Quaternion rot = Quaternion.identity;
-		getTra().rotation = rot;
-		i_t.rotation = rot;
+		getTra().rotation = Quaternion.identity;
+		iris.transform.rotation = Quaternion.identity;
 	}
 	
 	public static int[] RandomOrder () {

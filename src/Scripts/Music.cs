@@ -121,8 +121,7 @@ public class Music : MonoBehaviour
 
     public static void ToggleMute ()
     {
-        AudioSource source = sources [0];
-        bool mute = sources [1].mute = source.mute = Play.mute = !Play.mute;
+        sources [1].mute = sources [0].mute = Play.mute = !Play.mute;
         if (Play.mute)
         {
             PlayerPrefs.SetInt ("MUTE", 1);

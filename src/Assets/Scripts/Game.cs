@@ -162,7 +162,7 @@ public class Game : Main
 				float goalHeight = area * 0.167f;
 				for (int i = 0; i < current.goals.Length; i++)
 				{
-					GUI.BeginGroup(new Rect(0f, (((!mixed || Level.idx >= 3) ? ((float)i * goalHeight) : goalHeight)), area, goalHeight));
+					GUI.BeginGroup(new Rect(0f, (((!mixed || Level.idx >= 3) ? (i * goalHeight) : goalHeight)), area, goalHeight));
 					DrawLongBar(ref area, 0.02f);
 					GUI.Label(new Rect(area * 0.05f, 0f, area * 0.75f, goalHeight), goalInfo[i], Fonts.desStyLef);
 					GUI.Box(new Rect(area * 0.85f, 0f, area * 0.15f, goalHeight), TA_goal[1], right_st);
@@ -239,7 +239,7 @@ public class Game : Main
 		}
 		else if (ended && !autoface)
 		{
-			GUI.BeginGroup(new Rect(0f, (float)Screen.height * 0.5f - (float)Screen.height * 0.5f * scorePercents[11], Screen.width, (float)Screen.height * scorePercents[11]));
+			GUI.BeginGroup(new Rect(0f, Screen.height * 0.5f - Screen.height * 0.5f * scorePercents[11], Screen.width, Screen.height * scorePercents[11]));
 			if (repaint)
 			{
 				if (!victory)
@@ -254,11 +254,11 @@ public class Game : Main
 				GUI.color = Color.white;
 				if (showStar != null && showStar[0])
 				{
-					GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), (!portrait) ? stars_lan : ((Texture)stars_por));
+					GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), (!portrait) ? stars_lan : stars_por);
 				}
 				if (!victory)
 				{
-					Rect failRect = new Rect(Mathf.Round(trim.x + area * 0.1f), Mathf.Round((float)(- Screen.height) * 0.4f + scorePercents[0] * (float)Screen.height * 0.7f), Mathf.Round(area * 0.2f), Mathf.Round(area * 0.2f));
+					Rect failRect = new Rect(Mathf.Round(trim.x + area * 0.1f), Mathf.Round(-Screen.height * 0.4f + scorePercents[0] * Screen.height * 0.7f), Mathf.Round(area * 0.2f), Mathf.Round(area * 0.2f));
 					for (int i = 0; i < 4; i++)
 					{
 						GUI.DrawTexture(failRect, TA_win[1 + i], ScaleMode.StretchToFill);
@@ -279,7 +279,7 @@ public class Game : Main
 				float boxHeight = area * 0.4f * 0.33f;
 				for (int i = 0; i < current.goals.Length; i++)
 				{
-					GUI.BeginGroup(new Rect(0f, (((!mixed || Level.idx >= 3) ? ((float)i * boxHeight) : boxHeight)), area * scorePercents[i * 3 + 1], boxHeight));
+					GUI.BeginGroup(new Rect(0f, (((!mixed || Level.idx >= 3) ? (i * boxHeight) : boxHeight)), area * scorePercents[i * 3 + 1], boxHeight));
 					if (current.goals[i].longbar)
 					{
 						DrawLongBar(ref area, 0f);
@@ -287,7 +287,7 @@ public class Game : Main
 						if (i > 0 && current.goals[i].details)
 						{
 							GUI.Box(new Rect(area * 0.71f, 0f, area * 0.15f, boxHeight), TA_goal[1], center_st);
-							GUI.Label(new Rect(area * 0.71f, 0f, area * 0.15f, boxHeight), Mathf.RoundToInt((float)scors[i - 1] * scorePercents[i * 3 + 2]).ToString(), Fonts.desStyCen);
+							GUI.Label(new Rect(area * 0.71f, 0f, area * 0.15f, boxHeight), Mathf.RoundToInt(scors[i - 1] * scorePercents[i * 3 + 2]).ToString(), Fonts.desStyCen);
 						}
 						if (i > 0)
 						{
@@ -304,11 +304,11 @@ public class Game : Main
 						}
 						GUI.Label(new Rect(area * 0.05f, 0f, area * 0.4f, boxHeight), goalSummaries[i], Fonts.desStyLef);
 						GUI.DrawTextureWithTexCoords(new Rect(area * 0.55f, 0f, area * 0.3f, area * 0.15f), TA_win[0], new Rect(0f, 0.5f, 1f, 0.5f));
-						float filled = Mathf.Min((current.goals[i].count != 0) ? ((float)((i == 0) ? Main.score : scors[i - 1]) / (float)current.goals[i].count) : 0f, 1f);
+						float filled = Mathf.Min((current.goals[i].count != 0) ? (((i == 0) ? Main.score : scors[i - 1]) / (float)current.goals[i].count) : 0f, 1f);
 						GUI.BeginGroup(new Rect(area * 0.55f, 0f, area * 0.3f * filled * scorePercents[i * 3 + 2], area * 0.15f));
 						GUI.DrawTextureWithTexCoords(new Rect(0f, 0f, area * 0.3f, area * 0.15f), TA_win[0], new Rect(0f, 0f, 1f, 0.5f));
 						GUI.EndGroup();
-						GUI.Label(new Rect(area * 0.54f, 0f, area * 0.315f, boxHeight), Mathf.RoundToInt(scorePercents[i * 3 + 2] * (float)((i != 0) ? scors[i - 1] : Main.score)) + "/" + current.goals[i].count, Fonts.desStyCen);
+						GUI.Label(new Rect(area * 0.54f, 0f, area * 0.315f, boxHeight), Mathf.RoundToInt(scorePercents[i * 3 + 2] * ((i != 0) ? scors[i - 1] : Main.score)) + "/" + current.goals[i].count, Fonts.desStyCen);
 						if (i > 0)
 						{
 							GUI.Box(new Rect(area * 0.1f, boxHeight * 0.7f, area * 0.15f, area * 0.15f), TA_goal[3], center_st);
@@ -343,7 +343,7 @@ public class Game : Main
 				GUI.EndGroup();
 			}
 			GUI.EndGroup();
-			GUI.BeginGroup(new Rect(trim.x, (float)Screen.height * 0.75f, area * scorePercents[10], (float)Screen.height * 0.2f));
+			GUI.BeginGroup(new Rect(trim.x, Screen.height * 0.75f, area * scorePercents[10], Screen.height * 0.2f));
 			if (guiClicked == 2)
 			{
 				GUI.color = Color.gray;
@@ -460,7 +460,7 @@ public class Game : Main
 			if (TA_menu != null)
 			{
 				float btnSize = ((!portrait) ? Screen.width : Screen.height) * 0.08f;
-				GUI.BeginGroup(new Rect((float)Screen.width - btnSize, (float)Screen.height - btnSize + guiPercents[2] * btnSize, btnSize, btnSize));
+				GUI.BeginGroup(new Rect(Screen.width - btnSize, Screen.height - btnSize + guiPercents[2] * btnSize, btnSize, btnSize));
 				if (!victory && (introStep != 0 || (mixed && Level.idx < 3)))
 				{
 					if (GUI.Button(new Rect(0f, 0f, btnSize, btnSize), TA_menu[1], right_st) && available.Count == 0 && !ended && !autoface)
@@ -489,17 +489,17 @@ public class Game : Main
 				{
 					if (introStep == 0)
 					{
-						GUI.DrawTexture(new Rect(trim.x + area * 0.25f, (float)(- Screen.height) * 0.3f + (float)Screen.height * ((!mixed || Level.idx >= 3) ? 0.4f : 0.6f) * introPercents[0], area * 0.45f, area * 0.45f), intromain, ScaleMode.StretchToFill);
+						GUI.DrawTexture(new Rect(trim.x + area * 0.25f, -Screen.height * 0.3f + Screen.height * ((!mixed || Level.idx >= 3) ? 0.4f : 0.6f) * introPercents[0], area * 0.45f, area * 0.45f), intromain, ScaleMode.StretchToFill);
 						if (hasExtraIntro)
 						{
-							GUI.DrawTextureWithTexCoords(new Rect(trim.x + area * 0.1f, (float)(- Screen.height) * 0.2f + (float)Screen.height * 0.2f * introPercents[0], area * 0.4f, area * 0.175f), Image.shake, new Rect(0.525f, (current.mode != 3) ? 0f : 0.225f, 0.475f, 0.225f));
+							GUI.DrawTextureWithTexCoords(new Rect(trim.x + area * 0.1f, -Screen.height * 0.2f + Screen.height * 0.2f * introPercents[0], area * 0.4f, area * 0.175f), Image.shake, new Rect(0.525f, (current.mode != 3) ? 0f : 0.225f, 0.475f, 0.225f));
 						}
 						if (!mixed || Level.idx > 2)
 						{
 							float goalHeight = area * 0.167f;
 							for (int i = 0; i < current.goals.Length; i++)
 							{
-								GUI.BeginGroup(new Rect((Screen.width - area) * 0.5f, (float)(- Screen.height) * 0.4f - goalHeight * (float)i + ((float)Screen.height * 0.8f + goalHeight * (float)i * 2f) * introPercents[i + 1], area, goalHeight));
+								GUI.BeginGroup(new Rect((Screen.width - area) * 0.5f, -Screen.height * 0.4f - goalHeight * i + (Screen.height * 0.8f + goalHeight * i * 2f) * introPercents[i + 1], area, goalHeight));
 								DrawLongBar(ref area, 0.02f);
 								GUI.Label(new Rect(area * 0.05f, 0f, area * 0.75f, goalHeight), goalInfo[i], Fonts.desStyLef);
 								GUI.Box(new Rect(area * 0.85f, 0f, area * 0.15f, goalHeight), TA_goal[1], right_st);
@@ -517,14 +517,14 @@ public class Game : Main
 					}
 					else if (introStep == 1 && introPercents[0] < 1f)
 					{
-						Rect introRect = new Rect(trim.x + area * 0.25f, (float)Screen.height * ((!mixed || Level.idx >= 3) ? 0.1f : 0.3f) + (float)Screen.height * 1.2f * introPercents[0], area * 0.45f, area * 0.45f);
+						Rect introRect = new Rect(trim.x + area * 0.25f, Screen.height * ((!mixed || Level.idx >= 3) ? 0.1f : 0.3f) + Screen.height * 1.2f * introPercents[0], area * 0.45f, area * 0.45f);
 						Matrix4x4 savedMatrix = GUI.matrix;
 						GUIUtility.RotateAroundPivot(randRot * introPercents[0], new Vector2(introRect.x + introRect.width * 0.5f, introRect.y + introRect.height * 0.5f));
 						GUI.DrawTexture(introRect, intromain, ScaleMode.StretchToFill);
 						GUI.matrix = savedMatrix;
 						if (hasExtraIntro)
 						{
-							introRect = new Rect(trim.x + area * 0.1f, (float)Screen.height * ((!mixed || Level.idx >= 3) ? 0f : 0.15f) + (float)Screen.height * 1.2f * introPercents[0], area * 0.4f, area * 0.175f);
+							introRect = new Rect(trim.x + area * 0.1f, Screen.height * ((!mixed || Level.idx >= 3) ? 0f : 0.15f) + Screen.height * 1.2f * introPercents[0], area * 0.4f, area * 0.175f);
 							GUIUtility.RotateAroundPivot(randRot * introPercents[0], new Vector2(introRect.x + introRect.width * 0.5f, introRect.y + introRect.height * 0.5f));
 							GUI.DrawTextureWithTexCoords(introRect, Image.shake, new Rect(0.525f, (current.mode != 3) ? 0f : 0.225f, 0.475f, 0.225f));
 							GUI.matrix = savedMatrix;
@@ -534,7 +534,7 @@ public class Game : Main
 							float goalHeight = area * 0.167f;
 							for (int i = 0; i < current.goals.Length; i++)
 							{
-								GUI.BeginGroup(new Rect((Screen.width - area) * 0.5f, (float)Screen.height * 0.4f - goalHeight * (float)i + goalHeight * (float)i * 2f + (float)Screen.height * 1.2f * introPercents[i], area, goalHeight));
+								GUI.BeginGroup(new Rect((Screen.width - area) * 0.5f, Screen.height * 0.4f - goalHeight * i + goalHeight * i * 2f + Screen.height * 1.2f * introPercents[i], area, goalHeight));
 								DrawLongBar(ref area, 0.02f);
 								GUI.Label(new Rect(area * 0.05f, 0f, area * 0.75f, goalHeight), goalInfo[i], Fonts.desStyLef);
 								GUI.Box(new Rect(area * 0.85f, 0f, area * 0.15f, goalHeight), TA_goal[1], right_st);
@@ -576,17 +576,17 @@ public class Game : Main
 					GUI.EndGroup();
 				}
 			}
-			int timerWidth = ((!timed) ? 0 : ((int)((float)Screen.width * ((!portrait) ? 0.7f : 0.55f))));
-			float goalWidth = (float)Screen.width * 0.85f - (float)timerWidth;
+			int timerWidth = ((!timed) ? 0 : ((int)(Screen.width * ((!portrait) ? 0.7f : 0.55f))));
+			float goalWidth = Screen.width * 0.85f - timerWidth;
 			if (goaltex != null)
 			{
 				GUI.BeginGroup(new Rect(0f, fraction.y * 9f + guiPercents[1] * fraction.y, Screen.width, fraction.y));
 				if (!portrait)
 				{
-					goalWidth += ((float)Screen.width - (float)Screen.height) * 0.167f;
+					goalWidth += (Screen.width - Screen.height) * 0.167f;
 				}
 				float iconSize = fraction.y * ((!portrait) ? 0.925f : 0.85f);
-				GUI.BeginGroup(new Rect((float)Screen.width * 0.025f + (float)timerWidth, 0f, goalWidth, fraction.y));
+				GUI.BeginGroup(new Rect(Screen.width * 0.025f + timerWidth, 0f, goalWidth, fraction.y));
 				if (GUI.Button(new Rect(0f, 0f, goalWidth, fraction.y), goalbgtex, left_st) && goalInfoPercent == 0f)
 				{
 					goalInfoPercent = 0f;
@@ -605,9 +605,9 @@ public class Game : Main
 			GUI.BeginGroup(new Rect(0f, fraction.y * 9f + guiPercents[0] * fraction.y, Screen.width, fraction.y));
 			float timeFraction = (6.53465366f * time * time / 60f + 0.0660066f * time) * timerK;
 			GUI.color = Color.white;
-			GUI.BeginGroup(new Rect((float)Screen.width * 0.025f, 0f, timerWidth, fraction.y));
-			int capWidth = Mathf.RoundToInt((float)Screen.width * 0.05f);
-			int barWidth = Mathf.RoundToInt((float)timerWidth - (float)Screen.width * 0.1f);
+			GUI.BeginGroup(new Rect(Screen.width * 0.025f, 0f, timerWidth, fraction.y));
+			int capWidth = Mathf.RoundToInt(Screen.width * 0.05f);
+			int barWidth = Mathf.RoundToInt(timerWidth - Screen.width * 0.1f);
 			if (timed && TA_timer != null)
 			{
 				GUI.BeginGroup(new Rect(0f, 0f, capWidth, fraction.y));
@@ -616,12 +616,12 @@ public class Game : Main
 				GUI.BeginGroup(new Rect(capWidth, 0f, barWidth, fraction.y));
 				if (stop > 0f)
 				{
-					float tileCount = (float)barWidth / fraction.y;
-					float tileSize = (float)barWidth / tileCount;
+					float tileCount = barWidth / fraction.y;
+					float tileSize = barWidth / tileCount;
 					int lastTile = Mathf.CeilToInt(tileCount);
 					for (int i = 0; i <= lastTile; i++)
 					{
-						GUI.DrawTexture(new Rect((float)i * tileSize, 0f, tileSize, tileSize), TA_timer[4 + i % 3], ScaleMode.StretchToFill);
+						GUI.DrawTexture(new Rect(i * tileSize, 0f, tileSize, tileSize), TA_timer[4 + i % 3], ScaleMode.StretchToFill);
 					}
 				}
 				else
@@ -629,22 +629,22 @@ public class Game : Main
 					GUI.DrawTexture(new Rect(0f, 0f, barWidth, fraction.y), TA_timer[1], ScaleMode.StretchToFill);
 				}
 				GUI.EndGroup();
-				GUI.BeginGroup(new Rect((float)(capWidth + barWidth), 0f, capWidth, fraction.y));
+				GUI.BeginGroup(new Rect(capWidth + barWidth, 0f, capWidth, fraction.y));
 				GUI.Box(new Rect(-capWidth * 39f, 0f, capWidth * 40f, fraction.y), TA_timer[(!(stop > 0f)) ? 2 : 7], right_st);
 				GUI.EndGroup();
 			}
-			float inset = (float)Screen.width * ((!portrait) ? 0.01f : 0.02f);
+			float inset = Screen.width * ((!portrait) ? 0.01f : 0.02f);
 			if (timed && TA_timer != null)
 			{
 				if (deathelapse > 0)
 				{
-					GUI.color = new Color(1f, 1f, 1f, (float)deathelapse * 0.3f);
-					GUI.DrawTexture(new Rect(inset, fraction.y * 0.205f, ((float)timerWidth - inset * 2f) * death, fraction.y * 0.59f), TA_timerFront[2], ScaleMode.StretchToFill);
+					GUI.color = new Color(1f, 1f, 1f, deathelapse * 0.3f);
+					GUI.DrawTexture(new Rect(inset, fraction.y * 0.205f, (timerWidth - inset * 2f) * death, fraction.y * 0.59f), TA_timerFront[2], ScaleMode.StretchToFill);
 					GUI.color = Color.white;
 				}
 				if (time > 0f)
 				{
-					GUI.DrawTexture(new Rect(inset, fraction.y * 0.205f, ((float)timerWidth - inset * 2f) * timeFraction, fraction.y * 0.59f), TA_timerFront[((!(stop > 0f)) ? Mathf.Min((int)(15f / time), 2) : 3)], ScaleMode.StretchToFill);
+					GUI.DrawTexture(new Rect(inset, fraction.y * 0.205f, (timerWidth - inset * 2f) * timeFraction, fraction.y * 0.59f), TA_timerFront[((!(stop > 0f)) ? Mathf.Min((int)(15f / time), 2) : 3)], ScaleMode.StretchToFill);
 				}
 			}
 			if (multiplier > 0f)
@@ -652,17 +652,17 @@ public class Game : Main
 				float partyTime = multiplier * 2f;
 				timeFraction = (6.53465366f * partyTime * partyTime / 60f + 0.0660066f * partyTime) * timerK;
 				GUI.color = Tile.CURRENT_WILD;
-				GUI.DrawTexture(new Rect(inset, fraction.y * 0.205f, ((float)timerWidth - inset * 2f) * timeFraction, fraction.y * 0.59f), TA_timerFront[4], ScaleMode.StretchToFill);
+				GUI.DrawTexture(new Rect(inset, fraction.y * 0.205f, (timerWidth - inset * 2f) * timeFraction, fraction.y * 0.59f), TA_timerFront[4], ScaleMode.StretchToFill);
 			}
 			if (taps.Count > 0)
 			{
 				GUI.color = Tile.CURRENT_WILD;
 				for (int i = 0; i < taps.Count; i++)
 				{
-					float tapTime = ((i != 6) ? ((float)(i + 1) * 3.5f) : 30f);
+					float tapTime = ((i != 6) ? ((i + 1) * 3.5f) : 30f);
 					timeFraction = (6.53465366f * tapTime * tapTime / 60f + 0.0660066f * tapTime) * timerK;
-					GUIUtility.RotateAroundPivot(taps[i], new Vector2(inset + ((float)timerWidth - inset * 2f) * timeFraction, fraction.y * 0.225f));
-					GUI.Box(new Rect(inset + ((float)timerWidth - inset * 2f) * timeFraction - (float)Screen.width * 0.05f, fraction.y * 0.225f, (float)Screen.width * 0.1f, fraction.y * 0.55f), TA_timer[8], center_st);
+					GUIUtility.RotateAroundPivot(taps[i], new Vector2(inset + (timerWidth - inset * 2f) * timeFraction, fraction.y * 0.225f));
+					GUI.Box(new Rect(inset + (timerWidth - inset * 2f) * timeFraction - Screen.width * 0.05f, fraction.y * 0.225f, Screen.width * 0.1f, fraction.y * 0.55f), TA_timer[8], center_st);
 					GUI.matrix = Matrix4x4.identity;
 				}
 			}
@@ -671,9 +671,9 @@ public class Game : Main
 			GUI.EndGroup();
 			if (goalInfoPercent > 0f)
 			{
-				float infoWidth = ((float)Screen.width * 0.85f - (float)(int)((float)Screen.width * ((!portrait) ? 0.7f : 0.55f))) * 2f;
+				float infoWidth = (Screen.width * 0.85f - (int)(Screen.width * ((!portrait) ? 0.7f : 0.55f))) * 2f;
 				float infoHeight = Mathf.Round(infoWidth * 0.33f);
-				GUI.BeginGroup(new Rect(((!timed) ? (infoWidth * 0.5f) : 0f) + (float)timerWidth - infoHeight, fraction.y * 9f - infoHeight * 0.8f + (1f - goalInfoPercent) * infoHeight * 3f, infoWidth, infoHeight));
+				GUI.BeginGroup(new Rect(((!timed) ? (infoWidth * 0.5f) : 0f) + timerWidth - infoHeight, fraction.y * 9f - infoHeight * 0.8f + (1f - goalInfoPercent) * infoHeight * 3f, infoWidth, infoHeight));
 				Rect infoRect = new Rect(0f, 0f, infoHeight, infoHeight);
 				for (int i = 0; i < 3; i++)
 				{
@@ -715,7 +715,7 @@ public class Game : Main
 					introPercents[index] = (float)newVal2;
 				}));
 			}
-			iTween.ScaleTo(iparent.gameObject, iTween.Hash("scale", Vector3.one, "delay", 0.2f, "time", 1f + (float)available.Count * 0.0375f, "easetype", iTween.EaseType.easeOutElastic, "onstart", "SpawnNext", "onstarttarget", base.gameObject));
+			iTween.ScaleTo(iparent.gameObject, iTween.Hash("scale", Vector3.one, "delay", 0.2f, "time", 1f + available.Count * 0.0375f, "easetype", iTween.EaseType.easeOutElastic, "onstart", "SpawnNext", "onstarttarget", base.gameObject));
 		}
 		if (paused || ended || autoface || (!started && iTween.Count() > 1))
 		{
@@ -784,7 +784,7 @@ public class Game : Main
 						hit = default(RaycastHit);
 						if (tappables[i].collider.Raycast(ray, out hit, 100f))
 						{
-							float pushTime = ((taps.Count != 7) ? ((float)(taps.Count + 1) * 3.5f) : 30f);
+							float pushTime = ((taps.Count != 7) ? ((taps.Count + 1) * 3.5f) : 30f);
 							tappables[i].GetComponent<Star>().Push((6.53465366f * pushTime * pushTime / 60f + 0.0660066f * pushTime) * timerK);
 							hitStar = true;
 							Play.Swoosh();
@@ -1386,7 +1386,7 @@ public class Game : Main
 	protected override void GetSizes()
 	{
 		base.GetSizes();
-		fraction = new Vector2((float)Screen.width, (float)Screen.height * 0.1f);
+		fraction = new Vector2(Screen.width, Screen.height * 0.1f);
 		starsCamInst.targetTexture = ((!portrait) ? stars_lan : stars_por);
 	}
 	private void DrawLongBar(ref float area, float topmod)
@@ -1475,7 +1475,7 @@ public class Game : Main
 	{
 		foreach (Regen regen in regens)
 		{
-			regen.tiles = regen.tiles.Where((Tile x) => (object)x != (object)t);
+			regen.tiles = regen.tiles.Where((Tile x) => x != t);
 			if (regen.added)
 			{
 				tk2dSprite[] quads = new tk2dSprite[4];
@@ -1787,7 +1787,7 @@ public class Game : Main
 		{
 			if (!placestar)
 			{
-				IEnumerable<Tile> rewrite = ((change == null) ? ((IEnumerable<Tile>)found) : change.Intersect(found));
+				IEnumerable<Tile> rewrite = ((change == null) ? found : change.Intersect(found));
 				IEnumerable<Tile> weak = Ext.Shuffle(rewrite.Where((Tile t) => t.force <= 4));
 				if (weak.Any())
 				{
@@ -2094,7 +2094,7 @@ public class Game : Main
 			if ((!Tile.swap) && x < size.x && y < size.y && x >= 0 && y >= 0 && (bool)isles[x, y])
 			{
 				Tile newOne = UGetTileFromRef(ref x, ref y);
-				if ((object)newOne != (object)Tile.selected)
+				if (newOne != Tile.selected)
 				{
 					Tile.swap = I(x, y);
 					Tile.selected.Highlight(false);
@@ -2167,9 +2167,9 @@ public class Game : Main
 		}
 		else
 		{
-			multiplier = 2 + (int)((float)taps.Count * 1.75f);
+			multiplier = 2 + (int)(taps.Count * 1.75f);
 		}
-		time = Mathf.Min(time + (float)taps.Count, maxtime);
+		time = Mathf.Min(time + taps.Count, maxtime);
 		taps.Clear();
 	}
 	private Tile[] PlaceStar(Tile[] matchTiles, bool place, Quad[] quads)
@@ -2204,12 +2204,12 @@ public class Game : Main
 					{
 						Plus1Star();
 						GameObject starInst = UnityEngine.Object.Instantiate(star.gameObject, SetZ(t.pos, -5f), Quaternion.identity) as GameObject;
-						float pushTime = ((taps.Count != 7) ? ((float)(taps.Count + 1) * 3.5f) : 30f);
+						float pushTime = ((taps.Count != 7) ? ((taps.Count + 1) * 3.5f) : 30f);
 						starInst.GetComponent<Star>().Push((6.53465366f * pushTime * pushTime / 60f + 0.0660066f * pushTime) * timerK);
 					}
 				}
 			}
-			starspawn /= (float)matchTiles.Length;
+			starspawn /= matchTiles.Length;
 			starspawn.z = -0.1f;
 			if (!foundNasty)
 			{
@@ -2224,7 +2224,7 @@ public class Game : Main
 					if ((bool)quad)
 					{
 						quad.getTra().parent = quadinst.transform;
-						if ((object)quad.parent == (object)Tile.selected)
+						if (quad.parent == Tile.selected)
 						{
 							quad.getTra().Translate(quad.parent.getTransform().position - quad.parent.pos);
 						}
@@ -2373,7 +2373,7 @@ public class Game : Main
 		{
 			foreach (Tile tile in matchTiles)
 			{
-				if ((object)tile == (object)Tile.selected)
+				if (tile == Tile.selected)
 				{
 					Tile.selected.Highlight(false);
 					Tile.selected = null;
@@ -2385,9 +2385,9 @@ public class Game : Main
 		{
 			if (wild)
 			{
-				multiplier += Mathf.RoundToInt((float)exploSum * 0.125f);
+				multiplier += Mathf.RoundToInt(exploSum * 0.125f);
 			}
-			time = Mathf.Min(time + Mathf.RoundToInt((float)exploSum / ((!wild) ? 1.4f : 0.9f)), (float)maxtime);
+			time = Mathf.Min(time + Mathf.RoundToInt(exploSum / ((!wild) ? 1.4f : 0.9f)), maxtime);
 		}
 		if (onChillyCount > 0)
 		{
@@ -2399,7 +2399,7 @@ public class Game : Main
 				{
 					snow = Resources.Load("Prefabs/Snow") as GameObject;
 				}
-				snowinst = UnityEngine.Object.Instantiate(snow, new Vector3((float)Screen.width * 0.5f, (float)Screen.height * 1.05f, -20f), snow.transform.rotation) as GameObject;
+				snowinst = UnityEngine.Object.Instantiate(snow, new Vector3(Screen.width * 0.5f, Screen.height * 1.05f, -20f), snow.transform.rotation) as GameObject;
 				water.renderer.material.mainTexture = TA_water[2];
 				water.renderer.material.SetFloat("_WiggleStrength", 0f);
 			}
@@ -2411,14 +2411,14 @@ public class Game : Main
 			{
 				skull = Resources.Load("Prefabs/Skull") as GameObject;
 			}
-			UnityEngine.Object.Instantiate(skull, new Vector3((float)Screen.width * 0.5f, (float)Screen.height / 1.75f, -25f), Quaternion.identity);
+			UnityEngine.Object.Instantiate(skull, new Vector3(Screen.width * 0.5f, Screen.height / 1.75f, -25f), Quaternion.identity);
 			Play.Laugh();
 			if (deathelapse == 0)
 			{
 				death = (6.53465366f * time * time / 60f + 0.0660066f * time) * timerK;
 			}
 			deathelapse = 2;
-			time /= (float)onSpookyCount * 2f;
+			time /= onSpookyCount * 2f;
 		}
 		if (exploSum > highCombo)
 		{
@@ -2441,7 +2441,7 @@ public class Game : Main
 		}
 		if (taps.Count == 7)
 		{
-			randRot = ((!shakeText) ? ((float)((UnityEngine.Random.Range(0, 2) != 0) ? 1 : (-1)) * UnityEngine.Random.Range(15f, 25f)) : (-randRot));
+			randRot = ((!shakeText) ? (((UnityEngine.Random.Range(0, 2) != 0) ? 1 : (-1)) * UnityEngine.Random.Range(15f, 25f)) : (-randRot));
 			if (shakeText)
 			{
 				shakePercent = -1f;
@@ -2721,7 +2721,7 @@ public class Game : Main
 		{
 			sub += 6f;
 		}
-		Hashtable hashtable = iTween.Hash("from", 0f, "to", 1f, "delay", ((float)i - sub) * 0.7f, "onupdate", (Action<object>)delegate(object newVal)
+		Hashtable hashtable = iTween.Hash("from", 0f, "to", 1f, "delay", (i - sub) * 0.7f, "onupdate", (Action<object>)delegate(object newVal)
 		{
 			scorePercents[i] = (float)newVal;
 		});
@@ -2897,7 +2897,7 @@ public class Game : Main
 		{
 			stars = Resources.Load("Prefabs/Stars") as GameObject;
 		}
-		UnityEngine.Object.Instantiate(stars, new Vector3(trim.x + area * 0.85f + area * 0.075f, (float)Screen.height - (trim.y + area * 0.3f + ((!mixed || Level.idx >= 3) ? ((float)idx * boxHeight) : boxHeight) + boxHeight * 0.5f), -40f), Quaternion.identity);
+		UnityEngine.Object.Instantiate(stars, new Vector3(trim.x + area * 0.85f + area * 0.075f, Screen.height - (trim.y + area * 0.3f + ((!mixed || Level.idx >= 3) ? (idx * boxHeight) : boxHeight) + boxHeight * 0.5f), -40f), Quaternion.identity);
 	}
 	private void SetShakeComplete()
 	{

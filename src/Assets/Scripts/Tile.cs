@@ -77,7 +77,7 @@ public class Tile
 	}
 
 	public static implicit operator int(Tile t) { return t.type; }
-	public static implicit operator bool(Tile t) { return (object)t != null; }
+	public static implicit operator bool(Tile t) { return t != null; }
 
 	// A new monster in this cell; 11 is a Boomy too. Boomys count down from 5, Wheezy and Nasty spread.
 	public void SetType(int t, bool face)

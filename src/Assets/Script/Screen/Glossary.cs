@@ -108,7 +108,7 @@ public class Glossary : Main{
 			while(i < 2){
 
 				//The size of the description background
-				float siz = (portrait ? (float)Screen.width : (float)Screen.height) * 0.6f;
+				float siz = (portrait ? Screen.width : Screen.height) * 0.6f;
 
 				//This is the side of background box
 				float b = siz / 3f;

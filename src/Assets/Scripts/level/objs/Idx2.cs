@@ -28,7 +28,7 @@ public class Idx2
   public override bool Equals(object o)
   {
     Idx2 i = o as Idx2;
-    return (object)i != null && i.x == x && i.y == y;
+    return i != null && i.x == x && i.y == y;
   }
 
   public override int GetHashCode()
@@ -43,6 +43,6 @@ public class Idx2
 
   public static implicit operator bool(Idx2 i)
   {
-    return (object)i != null;
+    return i != null;
   }
 }
